@@ -1,0 +1,14 @@
+using _08WebFun_base;
+using _01DoWhatPlc;
+using System.Windows.Forms;
+using MesDataFunction;
+namespace MesDataFunction
+{
+    public class OpcOperation
+    {
+        public OpcOperation()
+        {
+
+        }
+    }
+}
