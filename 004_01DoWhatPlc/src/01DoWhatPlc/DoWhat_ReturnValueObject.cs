@@ -1,13 +1,8 @@
 using System;
 using System.Data.SqlClient;
-using Lib;
-using Tag;
-using HelperPLCPC;// PLC数据读写
 using System.Windows.Forms;
-using Socket_;
 using System.Reflection;// 反射
 
-using HelperNPOI;
 namespace DoWhatPlc
 {
     public class ReturnValueObject

@@ -1,12 +1,7 @@
 using System;
 using System.Data.SqlClient;
-using Lib;
-using Tag;
-using HelperPLCPC;// PLC数据读写
 using System.Windows.Forms;
-using Socket_;
 
-using HelperNPOI;
 namespace DoWhatPlc
 {
     public class ReturnValueString

@@ -1,10 +1,5 @@
 using System.Data.SqlClient;
-using Lib;
-using Tag;
-using HelperPLCPC;// PLC数据读写
 using System.Windows.Forms;
-using Socket_;
-using HelperNPOI;
 
 namespace DoWhatPlc
 {
