@@ -375,9 +375,5 @@ namespace bizFacade
 
         #endregion
 
-        private static string EscapeSqlText(object value)
-        {
-            return value == null ? null : value.ToString().Replace("'", "''");
-        }
     }
 }

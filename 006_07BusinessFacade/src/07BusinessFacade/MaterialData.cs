@@ -4,7 +4,6 @@ using System.Data.OleDb;
 
 
 using DataLinkMesWork;
-using PlcClientCommunication;
 
 namespace bizFacade
 {

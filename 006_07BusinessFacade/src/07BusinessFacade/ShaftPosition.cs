@@ -5,7 +5,6 @@ using System.Globalization;
 
 
 using DataLinkMesWork;
-using PlcClientCommunication;
 using System.Data.SqlClient;
 
 namespace bizFacade

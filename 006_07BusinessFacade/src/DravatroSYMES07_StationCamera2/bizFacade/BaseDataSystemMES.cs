@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 
 namespace bizFacade
 {
-    public class BaseDataSystemMES
+    public partial class BaseDataSystemMES
     {
         public static Hashtable QualityVerifyStatus_Hash = new Hashtable();
 

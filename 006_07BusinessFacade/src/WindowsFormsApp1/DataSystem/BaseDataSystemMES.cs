@@ -10,7 +10,7 @@ namespace bizFacade
     MES系统基本数据应用方法
     *****************************/
 
-    public class BaseDataSystemMES
+    public partial class BaseDataSystemMES
     {
         /***************************
         灵活 -  线首工位 发动机号

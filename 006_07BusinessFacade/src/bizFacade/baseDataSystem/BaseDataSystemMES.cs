@@ -4,11 +4,7 @@ using DataLinkMesWork;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using galtalorPlc.bizFacade.baseDataSystem;
-using GaltaLorPlc.bizFacade;
-using System.Windows.Controls;
 using System.Data.Sql;
-using galtalorPlc.model.base_datasystem;
 namespace bizFacade
 {
      public partial class BaseDataSystemMES

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using PLC_MI_MESServer;
 
 namespace bizFacade
 {
