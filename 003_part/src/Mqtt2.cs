@@ -1,8 +1,6 @@
 using MQTTnet;
 using MQTTnet.Extensions.ManagedClient;
 using MQTTnet.Formatter;
-using MQTTnet.Server;
-using MQTTnet.Server.Status;
 using System;
 using System.Text;
 using System.Threading.Tasks;
