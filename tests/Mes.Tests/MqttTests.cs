@@ -56,7 +56,7 @@ namespace Mes.Tests
             await publisher.StartAsync();
             await publisher.Publish("MES/Test/late", "queued while offline");
             await Task.Delay(1500);
-            Assert.Equal(0, got.Count);
+            Assert.Empty(got);
 
             // the broker becomes reachable on that port: a forwarder to mosquitto
             listener = new TcpListener(IPAddress.Loopback, port);

@@ -909,4 +909,29 @@ namespace MesWebFun
         }
 
     }
+
+    /// <summary>
+    /// WebFun.ashx?fun=NN&amp;type=... ：由 fun 选择 WebFunctionNN，其 ProcessRequest 的返回文本以 UTF-8 写回
+    /// </summary>
+    public class WebFun : IHttpHandler
+    {
+        public void ProcessRequest(HttpContext context)
+        {
+            Type type = typeof(WebFun).Assembly.GetType("MesWebFun.WebFunction" + context.Request["fun"]);
+            System.Reflection.MethodInfo method = type == null ? null : type.GetMethod("ProcessRequest", new[] { typeof(HttpContext) });
+            if (method == null)
+            {
+                context.Response.StatusCode = 404;
+                return;
+            }
+            string strReturn = (string)method.Invoke(Activator.CreateInstance(type), new object[] { context });
+            context.Response.ContentEncoding = System.Text.Encoding.UTF8;
+            context.Response.Write(strReturn);
+        }
+
+        public bool IsReusable
+        {
+            get { return false; }
+        }
+    }
 }

@@ -4,7 +4,6 @@ using System.Web;
 using System.Data.SqlClient;
 using System.Data;
 using System.Data.Odbc;
-using BmiRstApplicationFacade.JProperty;
 using System.Data.OleDb;
 using bizFacade;
 using System.Text;

@@ -1,5 +1,3 @@
-using BusinessFacade;
-using BusinessFacade.WorkInProgress;
 using System;
 using System.Text;
 using System.Data;
