@@ -21,8 +21,22 @@ CREATE TABLE IF NOT EXISTS MES_计划BOM_工位与名称 (
   工位名称 NVARCHAR(100),
   工步属性 NVARCHAR(50),
   返修工位号 NVARCHAR(50),
+  指南工位号 NVARCHAR(50),
   是否监控 INT DEFAULT 1,
   监控属性代码 NVARCHAR(10) DEFAULT '1',
+  是否通过监控系统保存数据 INT DEFAULT 1,
+  目标循环时间 INT DEFAULT 0,
+  线体类型 NVARCHAR(50) DEFAULT '',
+  是否有工位计算机 INT DEFAULT 1,
+  工位上下线类型 INT DEFAULT 0,
+  大屏幕代码 INT DEFAULT 0,
+  大屏幕显示产量端口 INT,
+  大屏幕显示Andon大屏幕代码 INT,
+  大屏幕显示Andon端口 INT,
+  是否有打印机 INT,
+  打印机通讯端口 INT,
+  在线状态 INT DEFAULT 0,
+  是否MES INT DEFAULT 1,
   MesServerCode NVARCHAR(50),
   MesDll NVARCHAR(100)
 ) DEFAULT CHARSET=utf8mb4;
@@ -34,29 +48,73 @@ BEGIN
 END//
 DELIMITER ;
 
--- 工位监控 MOBY（PLC 与 MES 服务器之间托盘信息）
-CREATE TABLE IF NOT EXISTS 测量数据工位_监控系统_MOBY (
+-- 工位状态监控 MOBY（PLC 与 MES 服务器之间托盘信息，列名见 bizFacade.MobyTagType）
+CREATE TABLE IF NOT EXISTS 北汽福田工位状态监控MOBY (
   工位号 NVARCHAR(50) PRIMARY KEY,
+  配方号 NVARCHAR(50) DEFAULT '',
   订单号 NVARCHAR(50) DEFAULT '',
+  订单号_MES NVARCHAR(50) DEFAULT '',
   产品型号代码 INT DEFAULT 0,
-  发动机型号 NVARCHAR(50) DEFAULT '',
-  发动机号 NVARCHAR(50) DEFAULT '',
+  变速器序列号 NVARCHAR(50) DEFAULT '',
+  发动机型号 NVARCHAR(500) DEFAULT '',
+  上台机型 NVARCHAR(500) DEFAULT '',
+  机型基本代码 NVARCHAR(50) DEFAULT '',
+  基本机型 NVARCHAR(50) DEFAULT '',
+  变速器总成号 NVARCHAR(50) DEFAULT '',
   托盘号 NVARCHAR(50) DEFAULT '',
+  产品型号代码_MES INT DEFAULT 0,
+  变速器序列号_MES NVARCHAR(50) DEFAULT '',
+  发动机型号_MES NVARCHAR(50) DEFAULT '',
+  到达时间线外工位 NVARCHAR(50) DEFAULT '',
+  离开时间线外工位 NVARCHAR(50) DEFAULT '',
+  到达时间 NVARCHAR(50) DEFAULT '',
+  离开时间 NVARCHAR(50) DEFAULT '',
+  持续时间 NVARCHAR(50) DEFAULT '',
+  扫描条码 NVARCHAR(100) DEFAULT '',
+  工件到位 NVARCHAR(50) DEFAULT '',
+  传递机型 NVARCHAR(50) DEFAULT '',
+  申请上件 NVARCHAR(50) DEFAULT '',
+  允许保存 NVARCHAR(50) DEFAULT '',
+  保存完成 NVARCHAR(50) DEFAULT '',
   返修标志 INT DEFAULT 0,
   拆解标志 INT DEFAULT 0,
-  拆解返修条码 NVARCHAR(50) DEFAULT '',
-  更新时间 DATETIME DEFAULT CURRENT_TIMESTAMP
+  拆解返修条码 NVARCHAR(50) DEFAULT ''
 ) DEFAULT CHARSET=utf8mb4;
 
 -- 过程参数与代码中的参数同名（去掉 @）；过程体内的列一律带表别名，以免与参数混淆
 DELIMITER //
+CREATE OR REPLACE PROCEDURE 北汽福田工位状态监控MOBY_增加(IN 工位号 NVARCHAR(50), IN 变量类型 NVARCHAR(50), IN 变量值 NVARCHAR(500))
+BEGIN
+  IF EXISTS (SELECT 1 FROM information_schema.COLUMNS c WHERE c.TABLE_SCHEMA = DATABASE()
+             AND c.TABLE_NAME = '北汽福田工位状态监控MOBY' AND c.COLUMN_NAME = 变量类型 AND c.COLUMN_NAME <> '工位号') THEN
+    INSERT IGNORE INTO 北汽福田工位状态监控MOBY (工位号) VALUES (工位号);
+    IF 变量类型 = '发动机型号' THEN
+      UPDATE 北汽福田工位状态监控MOBY m SET m.上台机型 = m.发动机型号 WHERE m.工位号 = 工位号 AND m.发动机型号 <> IFNULL(变量值, '');
+    END IF;
+    SET @moby_sql = CONCAT('UPDATE 北汽福田工位状态监控MOBY SET `', 变量类型, '` = ? WHERE 工位号 = ?');
+    SET @moby_value = 变量值, @moby_op = 工位号;
+    PREPARE moby_stmt FROM @moby_sql;
+    EXECUTE moby_stmt USING @moby_value, @moby_op;
+    DEALLOCATE PREPARE moby_stmt;
+  END IF;
+END//
+
+CREATE OR REPLACE PROCEDURE 北汽福田工位状态监控MOBY_查询_订单下达用(IN 工位号 NVARCHAR(50), IN 计数类型 INT)
+BEGIN
+  SELECT m.* FROM 北汽福田工位状态监控MOBY m WHERE m.工位号 = 工位号;
+END//
+
 CREATE OR REPLACE PROCEDURE 测量数据工位_监控系统_MOBY_增加(IN 工位号 NVARCHAR(50), IN 订单号 NVARCHAR(50),
   IN 产品型号代码 INT, IN 发动机型号 NVARCHAR(50), IN 发动机号 NVARCHAR(50), IN 托盘号 NVARCHAR(50),
   IN 返修标志 INT, IN 拆解标志 INT, IN 拆解返修条码 NVARCHAR(50))
 BEGIN
-  REPLACE INTO 测量数据工位_监控系统_MOBY (工位号, 订单号, 产品型号代码, 发动机型号, 发动机号, 托盘号, 返修标志, 拆解标志, 拆解返修条码, 更新时间)
-  VALUES (工位号, IFNULL(订单号, ''), IFNULL(产品型号代码, 0), IFNULL(发动机型号, ''), IFNULL(发动机号, ''), IFNULL(托盘号, ''),
-          IFNULL(返修标志, 0), IFNULL(拆解标志, 0), IFNULL(拆解返修条码, ''), NOW());
+  INSERT IGNORE INTO 北汽福田工位状态监控MOBY (工位号) VALUES (工位号);
+  UPDATE 北汽福田工位状态监控MOBY m
+     SET m.上台机型 = IF(m.发动机型号 <> IFNULL(发动机型号, ''), m.发动机型号, m.上台机型),
+         m.订单号 = IFNULL(订单号, ''), m.产品型号代码 = IFNULL(产品型号代码, 0), m.发动机型号 = IFNULL(发动机型号, ''),
+         m.变速器序列号 = IFNULL(发动机号, ''), m.托盘号 = IFNULL(托盘号, ''), m.返修标志 = IFNULL(返修标志, 0),
+         m.拆解标志 = IFNULL(拆解标志, 0), m.拆解返修条码 = IFNULL(拆解返修条码, '')
+   WHERE m.工位号 = 工位号;
 END//
 
 CREATE OR REPLACE PROCEDURE 测量数据工位_监控系统_MOBY_查询(IN 工位号 NVARCHAR(50), OUT 订单号 NVARCHAR(50),
@@ -64,9 +122,9 @@ CREATE OR REPLACE PROCEDURE 测量数据工位_监控系统_MOBY_查询(IN 工�
   OUT 拆解标志 INT, OUT 拆解返修条码 NVARCHAR(50))
 BEGIN
   SET 订单号 = '', 产品型号代码 = 0, 发动机型号 = '', 发动机号 = '', 托盘号 = '', 拆解标志 = 0, 拆解返修条码 = '';
-  SELECT m.订单号, m.产品型号代码, m.发动机型号, m.发动机号, m.托盘号, m.拆解标志, m.拆解返修条码
+  SELECT m.订单号, m.产品型号代码, m.发动机型号, m.变速器序列号, m.托盘号, m.拆解标志, m.拆解返修条码
     INTO 订单号, 产品型号代码, 发动机型号, 发动机号, 托盘号, 拆解标志, 拆解返修条码
-    FROM 测量数据工位_监控系统_MOBY m WHERE m.工位号 = 工位号 LIMIT 1;
+    FROM 北汽福田工位状态监控MOBY m WHERE m.工位号 = 工位号 LIMIT 1;
 END//
 DELIMITER ;
 

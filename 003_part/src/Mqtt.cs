@@ -1,4 +1,5 @@
 using MQTTnet;
+using MQTTnet.Client.Receiving;
 using MQTTnet.Extensions.ManagedClient;
 using MQTTnet.Formatter;
 using System;
@@ -38,6 +39,7 @@ namespace MesWorkMqtt
                 },
             };
             mqttClient = new MqttFactory().CreateManagedMqttClient();
+            mqttClient.ApplicationMessageReceivedHandler = new MqttApplicationMessageReceivedHandlerDelegate(OnSubscriberMessageReceived);
             await mqttClient.StartAsync(new ManagedMqttClientOptions
             {
                 ClientOptions = options
@@ -78,6 +80,12 @@ namespace MesWorkMqtt
                     .WithAtLeastOnceQoS()
                     .Build());
             }
+        }
+
+        // 收到的消息交给工位程序分发
+        private static void OnSubscriberMessageReceived(MqttApplicationMessageReceivedEventArgs x)
+        {
+            MesServerWork.MIS_BASE.FunWork(x.ApplicationMessage.ConvertPayloadToString());
         }
 
         public static async Task StopAsync()

@@ -18,6 +18,9 @@ namespace DoWhatPlc
 
         public string TagKeepTime;
         public string TagName { get; set; }
+        public string TagOrderBy { get; set; }
+        public string ItemName { get; set; }
+        public string ShaftID { get; set; }
 
 
 

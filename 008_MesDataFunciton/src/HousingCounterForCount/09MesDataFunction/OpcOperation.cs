@@ -1,5 +1,3 @@
-using _08WebFun_base;
-using _01DoWhatPlc;
 using System.Windows.Forms;
 using MesDataFunction;
 namespace MesDataFunction

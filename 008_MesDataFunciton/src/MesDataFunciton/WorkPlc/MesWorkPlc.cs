@@ -1,3 +1,4 @@
+using DoWhatPlc;
 using MesWork;
 using OpcData;
 using System;

@@ -1,12 +1,8 @@
-using BasicData;
 using DoWhatPlc;
 using MesWebFun_base;
 using MesWork;
-using MesWork.DeviceDriver;
-using MesWork.PLC;
 using MesWorkMqtt;
 using Newtonsoft.Json;
-using OpcBasic;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -31,6 +27,33 @@ namespace MesServerWork
         public static DataTable BasicDataTagValueUpDown;
         public static string MqttTargetTopic = ConfigurationManager.AppSettings["MqttTargetTopic"];
         public static Hashtable Hashtable_assembly = new Hashtable();
+        private static Hashtable hashtable_FunctionMES = new Hashtable();//MesDll与其FunctionMES
+
+        /// <summary>
+        /// 消息分发：第3段为工位号，由 hashtable_MesDll 取该工位的程序集（从程序目录加载一次，存于 Hashtable_assembly），
+        /// 每个程序集一个 MesServerFunctions.FunctionMES，调用 FunWork
+        /// </summary>
+        public static void FunWork(string message)
+        {
+            List<string> cmdSplit = MessageText.GetCmdStringList(message);
+            string mesDll = cmdSplit.Count == 4 && hashtable_MesDll != null ? Convert.ToString(hashtable_MesDll[cmdSplit[2]]) : "";
+            if (mesDll == "")
+            {
+                Console.WriteLine("未知工位，丢弃消息：" + message);
+                return;
+            }
+            object functionMES;
+            lock (Hashtable_assembly)
+            {
+                if (!Hashtable_assembly.ContainsKey(mesDll))
+                {
+                    Hashtable_assembly[mesDll] = System.Reflection.Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, mesDll + ".dll"));
+                    hashtable_FunctionMES[mesDll] = ((System.Reflection.Assembly)Hashtable_assembly[mesDll]).CreateInstance("MesServerFunctions.FunctionMES");
+                }
+                functionMES = hashtable_FunctionMES[mesDll];
+            }
+            functionMES.GetType().GetMethod("FunWork").Invoke(functionMES, new object[] { message });
+        }
         public static Hashtable hashtable_tagTable_OpName_SaveData = null;
         public static Hashtable hashtable_tagTable_TagID_TagOrderBy;//存放工位号变量号和变量排序列
         public static Hashtable hashtable_tagTable_TagID_TagItemOrderBy;//存放工位号变量号和变量排序列
@@ -2188,7 +2211,7 @@ namespace MesServerWork
                 Dictionary<string, object> qualityType = data.OrderBy(x => x.Key)
                 .ToDictionary(k => k.Key, v => v.Value);
 
-                OpcBasic.TagFormat TF;
+                DoWhatPlc.TagFormat TF;
                 int isGoodBad = 0;
                 int i = 1;
                 Hashtable hash = new Hashtable();
@@ -2196,22 +2219,22 @@ namespace MesServerWork
                 {
                     if (item.Key.ToString()[0].ToString() == "7")
                     {
-                        TF = (OpcBasic.TagFormat)item.Value;
+                        TF = (DoWhatPlc.TagFormat)item.Value;
                         if (i % 3 == 1)
                         {
                             isGoodBad = Convert.ToInt32(TF.TagValue);
                         }
                         else if (i % 3 == 2)
                         {
-                            OpcBasic.TagFormat TF1 = (OpcBasic.TagFormat)item.Value;
-                            BasicData.QualityDataType qt_ = GetQualityDataType(TF1);
+                            DoWhatPlc.TagFormat TF1 = (DoWhatPlc.TagFormat)item.Value;
+                            DoWhatPlc.QualityDataType qt_ = GetQualityDataType(TF1);
                             qt_.isGoodBad = isGoodBad;
                             hash.Add(qt_.tagID, qt_);
                         }
                         else if (i % 3 == 0)
                         {
-                            OpcBasic.TagFormat TF1 = (OpcBasic.TagFormat)item.Value;
-                            BasicData.QualityDataType qt_ = GetQualityDataType(TF1);
+                            DoWhatPlc.TagFormat TF1 = (DoWhatPlc.TagFormat)item.Value;
+                            DoWhatPlc.QualityDataType qt_ = GetQualityDataType(TF1);
                             qt_.isGoodBad = isGoodBad;
                             hash.Add(qt_.tagID, qt_);
                         }
@@ -2237,9 +2260,9 @@ namespace MesServerWork
 
             return data;
         }
-        public static BasicData.QualityDataType GetQualityDataType(OpcBasic.TagFormat TF)
+        public static DoWhatPlc.QualityDataType GetQualityDataType(DoWhatPlc.TagFormat TF)
         {
-            BasicData.QualityDataType qt_ = new BasicData.QualityDataType();
+            DoWhatPlc.QualityDataType qt_ = new DoWhatPlc.QualityDataType();
             qt_.tagID = TF.TagID;
             qt_.tagTypeID = TF.TagTypeID;
             qt_.opName = TF.OpName;
