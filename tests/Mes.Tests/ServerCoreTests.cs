@@ -14,11 +14,9 @@ namespace Mes.Tests
     public class ServerCoreTests
     {
         [Fact]
-        public void BaseDataLoad_FillsStationAndTagMaps()
+        public void StartUp_LoadsStationDllAndTagMaps()
         {
             Line.Start();
-            LoadTagTypeCodeID.Load(BaseDataSystemMES.dt_TagTypeDataType());
-            MIS_BASE.InitHashtableTagID();
             Assert.Equal("Function1060", MIS_BASE.hashtable_MesDll["TS01"]);
             Assert.Equal("1060", MIS_BASE.hashtable_MesServerCode["TS01"]);
             Assert.Equal("66", MIS_BASE.hashtable_TagType["FixAllow"]);
