@@ -103,6 +103,57 @@ namespace Mes.Tests
             throw new ArgumentException("no tag for code " + code);
         }
 
+        /// <summary>Sets a TS01 PLC value so that the PLC window sees it change to value.</summary>
+        public static void Trigger(int code, string value)
+        {
+            string now = Plc("R " + Adr(code));
+            if (now == value || now == "" && value == "0")
+            {
+                Plc("W " + Adr(code) + " " + (value == "0" ? "1" : "0"));
+                System.Threading.Thread.Sleep(400);
+            }
+            Plc("W " + Adr(code) + " " + value);
+            System.Threading.Thread.Sleep(400);
+        }
+
+        /// <summary>Waits until TS01's PLC value of a code is expected; returns the last value read.</summary>
+        public static string WaitPlc(int code, string expected, int milliseconds = 5000)
+        {
+            DateTime until = DateTime.Now.AddMilliseconds(milliseconds);
+            string value;
+            while ((value = Plc("R " + Adr(code))) != expected && DateTime.Now < until)
+                System.Threading.Thread.Sleep(50);
+            return value;
+        }
+
+        /// <summary>The newest notice id, to look for notices after it.</summary>
+        public static int NoticeMark()
+        {
+            DataAccess.ExecuteDataTable("SELECT IFNULL(MAX(ID), 0) FROM MES界面显示_弹窗消息", out System.Data.DataTable dt);
+            return Convert.ToInt32(dt.Rows[0][0]);
+        }
+
+        /// <summary>Whether TS01 gets the notice text (stored for the station's pop-up) after mark, within the timeout.</summary>
+        public static bool WaitNotice(string text, int mark, int milliseconds = 8000)
+        {
+            DateTime until = DateTime.Now.AddMilliseconds(milliseconds);
+            do
+            {
+                DataAccess.ExecuteDataTable("SELECT COUNT(*) FROM MES界面显示_弹窗消息 WHERE 工位号 = 'TS01' AND ID > " + mark +
+                    " AND Notice = '" + text + "'", out System.Data.DataTable dt);
+                if (Convert.ToInt32(dt.Rows[0][0]) > 0) return true;
+                System.Threading.Thread.Sleep(100);
+            } while (DateTime.Now < until);
+            return false;
+        }
+
+        /// <summary>One row of a query, or null.</summary>
+        public static object[] Row(string sql)
+        {
+            DataAccess.ExecuteDataTable(sql, out System.Data.DataTable dt);
+            return dt.Rows.Count > 0 ? dt.Rows[0].ItemArray : null;
+        }
+
         /// <summary>The started server's PLC window.</summary>
         public static MesWorkPlc Start() => Server.Value;
 
