@@ -31,7 +31,7 @@ namespace SqlServerStandIn
                 return "CALL " + exec.Groups[1].Value + "(" + exec.Groups[2].Value + ")";
             Match top = Top.Match(sql);
             if (top.Success)
-                sql = Top.Replace(sql, "SELECT$1", 1).TrimEnd(' ', '\t', '\r', '\n', ';') + " LIMIT " + top.Groups[2].Value;
+                sql = Top.Replace(sql, "SELECT$1 ", 1).TrimEnd(' ', '\t', '\r', '\n', ';') + " LIMIT " + top.Groups[2].Value;
             return sql;
         }
 
