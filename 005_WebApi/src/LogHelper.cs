@@ -42,7 +42,7 @@ namespace WebApi.Helpers
                 myparams[1] = new SqlParameter("@接口类型", (object)2);
                 myparams[2] = new SqlParameter("@请求内容", JSON);
                 myparams[3] = new SqlParameter("@请求时间", requestTime);
-                SQLCommon.ExecuteStoredProcedure(strSQL, ApplicationConfig.ConnectionString_MES,
+                SQLCommon.ExecuteStoredProcedure(strSQL, ApplicationConfig.ConnectionString_MES, myparams,
                     out DataTable DBCountDt, out string DBCountErr);
                 if (DBCountDt.Rows.Count > 0)
                 {

@@ -11,11 +11,11 @@ namespace DataLinkMesWork
     /// </summary>
     public static class DataAccess
     {
-        private static DbConnection Open()
+        private static DbConnection Open(string connectionString)
         {
             ConnectionStringSettings cs = ConfigurationManager.ConnectionStrings["MES"];
             DbConnection conn = DbProviderFactories.GetFactory(cs.ProviderName).CreateConnection();
-            conn.ConnectionString = cs.ConnectionString;
+            conn.ConnectionString = connectionString ?? cs.ConnectionString;
             conn.Open();
             return conn;
         }
@@ -23,11 +23,11 @@ namespace DataLinkMesWork
         /// <summary>
         /// 执行命令；parms 为 SqlParameter，复制到提供程序的参数，执行后输出参数写回；rows 不为空时每行执行一次（按 SourceColumn 取值）
         /// </summary>
-        private static bool Execute(string text, CommandType type, SqlParameter[] parms, DataTable rows, Action<DbCommand> run)
+        private static bool Execute(string text, CommandType type, SqlParameter[] parms, DataTable rows, Action<DbCommand> run, string connectionString = null)
         {
             try
             {
-                using (DbConnection conn = Open())
+                using (DbConnection conn = Open(connectionString))
                 using (DbCommand cmd = conn.CreateCommand())
                 {
                     cmd.CommandText = text;
@@ -101,8 +101,16 @@ namespace DataLinkMesWork
 
         public static bool ExecuteStoredProcedure(string procName, ref SqlParameter[] parms, out DataTable dt)
         {
+            return ExecuteStoredProcedure(null, procName, parms, out dt);
+        }
+
+        /// <summary>
+        /// 以给定连接串（同一提供程序）执行返回表的存储过程
+        /// </summary>
+        internal static bool ExecuteStoredProcedure(string connectionString, string procName, SqlParameter[] parms, out DataTable dt)
+        {
             DataTable result = new DataTable();
-            bool ok = Execute(procName, CommandType.StoredProcedure, parms, null, cmd => result = Fill(cmd));
+            bool ok = Execute(procName, CommandType.StoredProcedure, parms, null, cmd => result = Fill(cmd), connectionString);
             dt = result;
             return ok;
         }
