@@ -234,7 +234,6 @@ namespace Mes.Tests
             Sql("REPLACE INTO 电子看板_工位名称与产品型号产品图片 (工位号, 产品型号代码, 产品图片) VALUES ('TS01', '8', 'PNG')");
             Sql("DELETE FROM 电子看板_工序内容 WHERE 工位号 = 'TS01'");
             Sql("INSERT INTO 电子看板_工序内容 (工位号, 产品型号代码, 序号, 工序内容) VALUES ('TS01', 8, 1, '装前壳')");
-            FuntionMesReadInit();
             Line.Plc("W DB601.200 1");
             Line.Plc("W " + Line.Adr(54) + " 1");
             var got = Line.Listen("MES/Station/TS01");
@@ -250,8 +249,6 @@ namespace Mes.Tests
             Assert.Equal("MES|PlcAlarm|TS01|90101&1&压力低&液压站", Line.Next(got, "MES|PlcAlarm"));
             Assert.Equal("1", Line.WaitPlc(54, "1"));
         }
-
-        private static void FuntionMesReadInit() => MisDataSaveDate.FuntionMesRead.GetAlarmInit();
 
         [Fact]
         public void Web_QuitEngineTypeCheck_SendsMaterialDifferenceAndResetsMoby()
