@@ -10,6 +10,7 @@ namespace Mes.Tests
         [Fact]
         public void StoredProcedure_OutputParametersComeBack()
         {
+            DataAccess.ExecuteSQL("DELETE FROM 北汽福田工位状态监控MOBY WHERE 工位号='DA01'");
             Assert.True(BaseDataSystemMES.OpName_MIS_MOBY_Insert("DA01", "ORD-7", 3, "E4T15", "ENG-0001", 12, 0, 1, "R-9"));
             Assert.True(BaseDataSystemMES.OpName_MIS_Moby_Select("DA01", out string order, out int typeId, out string type,
                 out string engineId, out string pallet, out int isRepair, out string repairCode));
@@ -19,6 +20,7 @@ namespace Mes.Tests
         [Fact]
         public void StoredProcedure_ReturnsTable()
         {
+            DataAccess.ExecuteSQL("DELETE FROM MES界面显示_弹窗消息 WHERE 工位号='DA02'");
             Assert.True(BaseDataSystemMES.Web_Notice_Insert("DA02", "扫码错误"));
             Assert.True(MES.ShowWindowNotice("DA02", out DataTable dt));
             Assert.Equal("扫码错误", dt.Rows[0]["Notice"]);

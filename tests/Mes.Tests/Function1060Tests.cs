@@ -28,16 +28,17 @@ namespace Mes.Tests
             Line.Trigger(44, "1");
             var got = Line.Listen("MES/Station/TS01");
             int mark = Line.NoticeMark();
+            string code = "FH;2026;" + DateTime.Now.Ticks;
 
-            Line.Send("BarCode|1|TS01|FH;2026;0001");
+            Line.Send("BarCode|1|TS01|" + code);
             Assert.NotNull(Line.Next(got, "MES|BindRecordRefresh|TS01|1"));
             Assert.True(Line.WaitNotice("扫码完成！", mark));
-            Assert.Equal("FH;2026;0001", Line.WaitPlc(74, "FH;2026;0001"));
+            Assert.Equal(code, Line.WaitPlc(74, code));
             Assert.Equal("ORD-B1", Line.WaitPlc(116, "ORD-B1"));
             Assert.Equal("1", Line.WaitPlc(5, "1"));
             Assert.Equal("1", Line.WaitPlc(66, "1"));
             Assert.Equal(new object[] { "ASM-B1", "ORD-B1", "P-1001" },
-                Line.Row("SELECT 总成号, 订单号, 零件号 FROM MES_装配数据_总线零件绑定 WHERE 条码 = 'FH;2026;0001' ORDER BY ID DESC"));
+                Line.Row("SELECT 总成号, 订单号, 零件号 FROM MES_装配数据_总线零件绑定 WHERE 条码 = '" + code + "'"));
 
             for (int i = 0; i < 3; i++) Line.Send("BarCode|1|TS01|XYZ");
             Assert.True(Line.WaitNotice("此条码非前壳码，请确认！", mark));
@@ -85,6 +86,7 @@ namespace Mes.Tests
             Line.Start();
             string engine = "ENG-19-" + DateTime.Now.Ticks;
             EngineOnPlc("3", "E19", engine, "ORD-19", "E19");
+            BizMoby("ORD-19", 3, "E19", engine);
             foreach (var w in new[] { (21, "1"), (38, "0"), (20, "0"), (7, "0") }) Line.Plc("W " + Line.Adr(w.Item1) + " " + w.Item2);
             Line.Plc("W DB601.20 1"); Line.Plc("W DB601.22 20.5"); Line.Plc("W DB601.24 30");
             var got = Line.Listen("MES/Station/TS01");
@@ -97,7 +99,7 @@ namespace Mes.Tests
             Assert.Equal(("1", "1"), (Line.WaitPlc(20, "1"), Line.WaitPlc(7, "1")));
             Assert.Equal(new object[] { "E19", 1 }, Line.Row("SELECT EngineType, 合格标志 FROM 测量数据合格索引 WHERE EngineID = '" + engine + "'"));
             Assert.NotNull(Line.Row("SELECT 1 FROM 生产计划_工作记录 WHERE 工位号 = 'TS01' AND 总成号 = '" + engine + "' AND 计数编号 = 0"));
-            Assert.NotNull(Line.Row("SELECT 1 FROM MES_装配数据_零部件追溯 WHERE 工位号 = 'TS01' AND 合格标志 = 1"));
+            Assert.NotNull(Line.Row("SELECT 1 FROM MES_装配数据_零部件追溯 WHERE 工位号 = 'TS01' AND 发动机号 = '" + engine + "' AND 合格标志 = 1"));
 
             Line.Trigger(19, "0");
             Assert.Equal("0", Line.WaitPlc(20, "0"));
@@ -229,13 +231,15 @@ namespace Mes.Tests
         public void Web_PageInitSendsFirstOpNameResourcesAndAlarms_LoginStateKept()
         {
             Line.Start();
-            BizMoby("ORD-I", 8, "E-I", "ENG-I");
+            string engine = "ENG-I-" + DateTime.Now.Ticks;
+            BizMoby("ORD-I", 8, "E-I", engine);
             bizFacade.BaseDataSystemMES.OpName_MIS_MOBY_Insert("TS01", bizFacade.MobyTagType.EngineTypeID_MES, "8");
             Sql("REPLACE INTO 电子看板_工位名称与产品型号产品图片 (工位号, 产品型号代码, 产品图片) VALUES ('TS01', '8', 'PNG')");
             Sql("DELETE FROM 电子看板_工序内容 WHERE 工位号 = 'TS01'");
             Sql("INSERT INTO 电子看板_工序内容 (工位号, 产品型号代码, 序号, 工序内容) VALUES ('TS01', 8, 1, '装前壳')");
             Line.Plc("W DB601.200 1");
             Line.Plc("W " + Line.Adr(54) + " 1");
+            Sql("DELETE FROM MES_工位_临时数据 WHERE 工位号 = 'TS01' AND 名称 = '登陆状态'");
             var got = Line.Listen("MES/Station/TS01");
 
             Web("closeWebWindow", "1");
@@ -243,7 +247,7 @@ namespace Mes.Tests
             Assert.Equal(new object[] { "1" }, Line.Row("SELECT 数值 FROM MES_工位_临时数据 WHERE 工位号 = 'TS01' AND 名称 = '登陆状态'"));
 
             Web("IniSingalToWeb", "1");
-            Assert.StartsWith("MES|ShowMoby_Resources|TS01|ORD-I&8&E-I&ENG-I&2&", Line.Next(got, "MES|ShowMoby_Resources"));
+            Assert.StartsWith("MES|ShowMoby_Resources|TS01|ORD-I&8&E-I&" + engine + "&2&", Line.Next(got, "MES|ShowMoby_Resources"));
             Assert.Equal("MES|PicShow_Resources|TS01|" + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("PNG")), Line.Next(got, "MES|PicShow_Resources"));
             Assert.Equal("MES|ProcessList_Resources|TS01|[{\"序号\":1,\"工序内容\":\"装前壳\"}]", Line.Next(got, "MES|ProcessList_Resources"));
             Assert.Equal("MES|PlcAlarm|TS01|90101&1&压力低&液压站", Line.Next(got, "MES|PlcAlarm"));

@@ -66,9 +66,10 @@ namespace Mes.Tests
         {
             Line.Start();
             var got = Line.Listen("MES/Station/TS01");
-            BaseDataSystemMES.OpName_MIS_MOBY_Insert("TS01", "ORD-601", 3, "E4T15", "ENG-601", 5, 0, 0, "");
+            string engine = "ENG-601-" + System.DateTime.Now.Ticks;
+            BaseDataSystemMES.OpName_MIS_MOBY_Insert("TS01", "ORD-601", 3, "E4T15", engine, 5, 0, 0, "");
             SendMessage.ShowMoby("TS01");
-            Assert.StartsWith("MES|ShowMoby_Resources|TS01|ORD-601&3&E4T15&ENG-601&5&0&&&", Line.Next(got, "MES|ShowMoby_Resources"));
+            Assert.StartsWith("MES|ShowMoby_Resources|TS01|ORD-601&3&E4T15&" + engine + "&5&0&&&", Line.Next(got, "MES|ShowMoby_Resources"));
         }
 
         [Fact]
