@@ -164,7 +164,7 @@ namespace MesServerFunctions
 
          
 
-            lockFunWork = new object();
+            Interlocked.CompareExchange(ref lockFunWork, new object(), null);
             lock (lockFunWork)
             {
 
