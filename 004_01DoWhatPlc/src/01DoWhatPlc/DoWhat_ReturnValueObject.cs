@@ -40,7 +40,14 @@ namespace DoWhatPlc
     string tagName="")
         {
             TagValue = GetTypeValue(valueType, tagValue);
-            TagValueBefore = GetTypeValue(valueType, tagValueBefore);
+            try
+            {
+                TagValueBefore = GetTypeValue(valueType, tagValueBefore);
+            }
+            catch (FormatException)
+            {
+                TagValueBefore = tagValueBefore;
+            }
             ValueType = valueType;
             TagID = tagID;
             OpName = opName;
