@@ -91,6 +91,7 @@ namespace bizFacade
                          new SqlParameter ("@是否报警",Result),//out
                          new SqlParameter("@报警工位号",AlarmStr)};//out
                         paramertes[2].Direction = ParameterDirection.Output;
+                        paramertes[3].Size = -1;
                         paramertes[3].Direction = ParameterDirection.Output; 
             bool OK = DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strPorce, ref paramertes);
             if (OK)
@@ -123,6 +124,7 @@ namespace bizFacade
                             new SqlParameter ("@是否报警",Result),//out
                             new SqlParameter("@报警工位号",AlarmStr)};//out
                     paramertes[1].Direction = ParameterDirection.Output;
+                    paramertes[2].Size = -1;
                     paramertes[2].Direction = ParameterDirection.Output;
             bool OK = DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strPorce, ref paramertes);
             if (OK)
@@ -495,7 +497,7 @@ namespace bizFacade
            bytes = null;
            SqlParameter[] paramertes = new SqlParameter[]
                      { new SqlParameter ("@工位号",opName) };//in
-           if (DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strPorce,  out dt_WorkID))
+           if (DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strPorce, ref paramertes, out dt_WorkID))
            {
                if (dt_WorkID.Rows.Count > 0)
                {
@@ -924,7 +926,7 @@ namespace bizFacade
                         {
                             new SqlParameter("@变速器序列号",sn)
                         };
-            if (DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strPorce, out dt_WorkID))
+            if (DataLinkMesWork.DataAccess.ExecuteStoredProcedure(strPorce, ref paramertes, out dt_WorkID))
             {
                 if (dt_WorkID.Rows.Count > 0)
                 {
