@@ -67,10 +67,10 @@ namespace bizFacade
             dCol = new DataColumn(DirectFileCodeField, System.Type.GetType("System.String"));
             dt.Columns.Add(dCol);
 
-            dCol = new DataColumn(WorkEngineStatusField, System.Type.GetType("System.DateTime"));
+            dCol = new DataColumn(WorkEngineStatusField, System.Type.GetType("System.String"));
             dt.Columns.Add(dCol);
 
-            dCol = new DataColumn(AdaptDateTimeField, System.Type.GetType("System.String"));
+            dCol = new DataColumn(AdaptDateTimeField, System.Type.GetType("System.DateTime"));
             dt.Columns.Add(dCol);
 
             dCol = new DataColumn(OrderFormDirectField, System.Type.GetType("System.String"));
