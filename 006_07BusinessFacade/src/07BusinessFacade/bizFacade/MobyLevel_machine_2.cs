@@ -113,8 +113,8 @@ namespace bizFacade
             {
                 loginHtml.Append(
                                             "<td style=\"height:50%;width:145px;\">");
-                string id = "button_ando_machine_" + dt.Rows[c]["编号"].ToString();
-                string value = dt.Rows[c]["编号描述2"].ToString();
+                string id = HttpUtility.HtmlEncode("button_ando_machine_" + dt.Rows[c]["编号"].ToString());
+                string value = HttpUtility.HtmlEncode(dt.Rows[c]["编号描述2"].ToString());
                 string color = dt.Rows[c]["颜色代码"].ToString();
 
                 if (color == "0")
@@ -145,8 +145,8 @@ namespace bizFacade
             {
                 loginHtml.Append(
                                             "<td style=\"height:50%;width:145px;\">");
-                string id = "button_ando_machine_" + dt.Rows[c]["编号"].ToString();
-                string value = dt.Rows[c]["编号描述2"].ToString();
+                string id = HttpUtility.HtmlEncode("button_ando_machine_" + dt.Rows[c]["编号"].ToString());
+                string value = HttpUtility.HtmlEncode(dt.Rows[c]["编号描述2"].ToString());
                 string color = dt.Rows[c]["颜色代码"].ToString();
 
                 if (color == "0")
