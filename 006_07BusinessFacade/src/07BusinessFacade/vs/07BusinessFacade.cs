@@ -1059,7 +1059,7 @@ namespace bizFacade
             {
                 if (dt != null)
                 {
-                    if (dt.Rows.Count == 1)
+                    if (dt.Rows.Count >= 1)
                         return true;
                 }
                 return false;
