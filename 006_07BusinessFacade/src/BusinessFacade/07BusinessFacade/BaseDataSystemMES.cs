@@ -655,6 +655,10 @@ namespace bizFacade
         {
             int traceCode;
             MaterialMailTable_Insert(engineID, engineType, engineTypeID, orderForm, opName, arrivedTime, leavTime, opperatorCode, shiftCode, goOverType, opNameType, out traceCode);
+            if (traceCode == 0)
+            {
+                return;
+            }
             MaterialSubTable_Insert(traceCode, engineID, opName, opperatorCode, shiftCode, dt);
         }
         public static void GetPdfSrc(string opName, string engineTypeID, out string PdfSrc)
