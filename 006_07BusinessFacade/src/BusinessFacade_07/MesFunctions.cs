@@ -41,6 +41,7 @@ namespace bizFacade
                 new SqlParameter("@OP_Name","OPA90"),
             };
             bool v = DataAccess.ExecuteStoredProcedure(sp, ref para, out DataTable dt);
+            if (!v || dt == null || dt.Rows.Count == 0) return 0;
             return int.Parse(dt.Rows[0][0].ToString());
         }
     }
