@@ -200,7 +200,7 @@ namespace bizFacade
         public static DataTable dt_TagTypeDataType()
         {
             DataTable dt = new DataTable();
-            string sql = "SELECT TOP (1000) [序号],[变量类型],[TagTypeDataType],[TagName],[变量类型代码],[TagTypeChange],[MesTagTypeChange],[WebTagTypeChange],[信号点名称]" +
+            string sql = "SELECT TOP (1000) [序号],[变量类型],[TagTypeDataType],[TagName],[变量类型代码],[TagTypeChange],[MesTagTypeChange],[WebTagTypeChange],[信号点名称]," +
                 "[变量类型名称] " +
                 "FROM [MES_基本变量变量类型代码]";
             DataAccess.ExecuteDataTable(sql, out dt);
