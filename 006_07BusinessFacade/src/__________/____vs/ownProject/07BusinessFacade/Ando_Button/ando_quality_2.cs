@@ -115,8 +115,8 @@ namespace bizFacade
             for (int i = 0; i < tdCount; i++)
             {
                 sb.Append("<td style=\"height:50%;width:145px;\">");
-                string andid = "button_ando_quality_" + dt.Rows[i]["编号"];     // id = button_ando_quality_编号
-                string andname = dt.Rows[i]["编号描述2"].ToString();        // 按钮名称
+                string andid = System.Net.WebUtility.HtmlEncode("button_ando_quality_" + dt.Rows[i]["编号"]);     // id = button_ando_quality_编号
+                string andname = System.Net.WebUtility.HtmlEncode(dt.Rows[i]["编号描述2"].ToString());        // 按钮名称
                 string andOpen = dt.Rows[i]["颜色代码"].ToString();      //颜色代码
 
                 if (andOpen == "0")
@@ -140,8 +140,8 @@ namespace bizFacade
             for (int i = tdCount; i < ColCount; i++)
             {
                 sb.Append("<td style=\"height:50%;width:145px;\">");
-                string andid = "button_ando_quality_" + dt.Rows[i]["编号"];     // id = button_ando_quality_编号
-                string andname = dt.Rows[i]["编号描述2"].ToString();        // 按钮名称
+                string andid = System.Net.WebUtility.HtmlEncode("button_ando_quality_" + dt.Rows[i]["编号"]);     // id = button_ando_quality_编号
+                string andname = System.Net.WebUtility.HtmlEncode(dt.Rows[i]["编号描述2"].ToString());        // 按钮名称
                 string andOpen = dt.Rows[i]["颜色代码"].ToString();      //颜色代码
 
                 if (andOpen == "0")
