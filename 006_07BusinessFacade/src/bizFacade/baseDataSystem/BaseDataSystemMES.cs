@@ -418,13 +418,13 @@ namespace bizFacade
                     prepareMaterialDateTime = Convert.ToDateTime( dr[MaterialData.PrepareMaterialDateTimeField]); 
                  }
               
-                 if (Convert.IsDBNull(dr[MaterialData.EngineCountField]))
+                 if (Convert.IsDBNull(dr[MaterialData.FileCodeField]))
                    {
                     fileCode = "";
                    }
                  else
                   {
-                    fileCode = (dr[MaterialData.EngineCountField]).ToString();
+                    fileCode = (dr[MaterialData.FileCodeField]).ToString();
                   }
               
                  if (Convert.IsDBNull(dr[MaterialData.GroupNameField]))
