@@ -32,6 +32,9 @@ namespace Mes.Tests
                 Ask("AMES_InitMaterial_Dialog_MaterialNum"));
             Assert.Equal(Answer("AMES_Init_MaterialNum_Combobox") + "[{\"ID\":1,\"物料号\":\"M-1\"},{\"ID\":2,\"物料号\":\"M-2\"}]",
                 Ask("AMES_Init_MaterialNum_Combobox"));
+
+            Sql("DELETE FROM AMES_物料拉动_线边库存 WHERE 工位号 = 'AM01'");
+            Assert.Equal(Answer("AMES_InitMaterial_Dialog_MaterialNum") + "[]", Ask("AMES_InitMaterial_Dialog_MaterialNum"));
         }
 
         [Fact]

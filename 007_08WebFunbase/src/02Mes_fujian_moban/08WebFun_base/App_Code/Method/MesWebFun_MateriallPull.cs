@@ -113,6 +113,11 @@ namespace MesWebFun_MateriallPull
                         }
                     }
                 }
+                else
+                {
+                    strBuilder.Length = 1;
+                    strBuilder.Append("]");
+                }
             }
             return strBuilder.ToString();
         }
