@@ -188,7 +188,7 @@ namespace MesWebFun
                 string btnOnclick = "RepairBtnClick(Btn_" + btnText + ")";
                 string[] lineStatusArry = lineStatus.Split('^');
                 string bgColor;
-                if (lineStatusArry[j] == "1")
+                if (j >= lineStatusArry.Length || lineStatusArry[j] == "1")
                 {
                     bgColor = "background-color: green";
                 }
@@ -640,7 +640,7 @@ namespace MesWebFun
                 string btnOnclick = "RepairBtnClick(Btn_" + btnText + ")";
                 string[] lineStatusArry = lineStatus.Split('^');
                 string bgColor;
-                if (lineStatusArry[j] == "1")
+                if (j >= lineStatusArry.Length || lineStatusArry[j] == "1")
                 {
                     bgColor = "background-color: green";
                 }
