@@ -212,12 +212,14 @@ namespace MesWebFun
                 for (int i = 0; i < BtnDatas.Length; i++)
                 {
                     string BtnDatasplit = BtnDatas[i];
+                    bool matched = false;
                     for (int j = 0; j < DataStrings.Length; j++)
                     {
                         string[] sp = DataStrings[j].Split('^');
                         if (BtnDatasplit == sp[0])
                         {
-                            if (j < DataStrings.Length - 1)
+                            matched = true;
+                            if (i < BtnDatas.Length - 1)
                             {
                                 BtnStatus += sp[1] + "^";
                                 break;
@@ -228,6 +230,10 @@ namespace MesWebFun
                                 break;
                             }
                         }
+                    }
+                    if (!matched)
+                    {
+                        BtnStatus += (i < BtnDatas.Length - 1) ? "1^" : "1";
                     }
                 }
             }
