@@ -618,6 +618,7 @@ namespace MesWebFun
                 for (int i = 0; i < strValueArr.Length; i++)
                 {
                     string strOn = strValueArr[i];
+                    int lenBefore = strbtnSelete.Length;
                     for (int j = 0; j < str_strRepairStatusArr.Length; j++)
                     {
                         string[] str_strRepairStatusArrErr = str_strRepairStatusArr[j].Split('^');
@@ -634,6 +635,10 @@ namespace MesWebFun
                                 break;
                             }
                         }
+                    }
+                    if (strbtnSelete.Length == lenBefore)//记录中没有该工位，按正常状态显示
+                    {
+                        strbtnSelete += "1^";
                     }
                 }
 
