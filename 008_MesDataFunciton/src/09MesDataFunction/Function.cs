@@ -160,6 +160,7 @@ namespace MisDataFunction
                     DateTime dtMarking = DateTime.Now;
                     //批量入库
                     bizFacade.BaseDataSystemMES.BaseData_tagTable_QualityData_B5A_IndexInsert(Engine, tagID, ItemID, EngineTypdID, opName, QualityDataID, DecisionValue, out FalutItemID);
+                    bizFacade.BaseDataSystemMES.BaseData_tagTable_QualityData_B5A_Insert(FalutItemID, EngineTypdID, Engine, opName, ProductOffLine);
                 }
             }
             catch (Exception)
