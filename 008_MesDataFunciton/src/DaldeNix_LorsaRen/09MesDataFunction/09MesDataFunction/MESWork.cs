@@ -1916,7 +1916,6 @@ namespace MesServerWork
         }
         public static void Write_Recipe2(string opName, int tagValue)
         {
-            tagValue = 0;
             string cmd_ = "Recipe2";
             Write_TagValueByTagTypeName(cmd_, opName, tagValue);
         }
