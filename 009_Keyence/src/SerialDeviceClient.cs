@@ -197,7 +197,7 @@ namespace SerialDevices
       switch (stopbit)
       {
         case 0:
-          serialPort.StopBits = StopBits.None; break;
+          try { serialPort.StopBits = StopBits.None; } catch (Exception ex) { err_str = ex.Message; return false; } break;
         case 1:
           serialPort.StopBits = StopBits.One; break;
         case 2:
