@@ -1058,6 +1058,10 @@ namespace MesServerFunctions
                 {
                     MIS_BASE.InitHashtable_MesServerCode();
                 }
+                if (MIS_BASE.hashtable_OpNameRepair.ContainsKey(OpName))
+                {
+                    OpName_EngineGetOver_PLC = MIS_BASE.hashtable_OpNameRepair[OpName].ToString();
+                }
                 DoWhatPlc.CustomeEvetnArgs Newargs = new CustomeEvetnArgs();
                 Newargs.OpName = OpName;
                 Newargs.TagValue = value;

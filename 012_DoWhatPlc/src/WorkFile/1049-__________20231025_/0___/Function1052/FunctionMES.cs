@@ -283,7 +283,7 @@ namespace MesServerFunctions
         /// </summary>
         public void FunWork(string recData)
         {
-            lockFunWork = new object();
+            Interlocked.CompareExchange(ref lockFunWork, new object(), null);
 
             lock (lockFunWork)
             {
@@ -856,7 +856,7 @@ namespace MesServerFunctions
                     if (OpName == "J07ET060")
                     {
                         DataTable judgeIsRepaire_DataTable_ET060 = BaseDataSystemMES.Get_IsET060BackWork(EngineID);
-                        if (judgeIsRepaire_DataTable.Rows[0]["result"].ToString() == "1")
+                        if (judgeIsRepaire_DataTable_ET060.Rows[0]["result"].ToString() == "1")
                         {
                             //点亮返工指示灯
                             MIS_BASE.WritePLC(33, OpName, tagValue: true);
