@@ -880,6 +880,10 @@ namespace MesServerFunctions
                 {
                     MesServerWork.MIS_BASE.InitHashtable_MesServerCode();
                 }
+                if (MesServerWork.MIS_BASE.hashtable_OpNameRepair.ContainsKey(OpName))
+                {
+                    repairOpName = MesServerWork.MIS_BASE.hashtable_OpNameRepair[OpName].ToString();
+                }
                 #region Moby赋值
                 CustomeEvetnArgs e2 = new CustomeEvetnArgs();
                 e2.OpName = OpName;
