@@ -853,16 +853,19 @@ namespace MesServerFunctions
                 //获取返修工站等信息
                 DataTable dtDT = new DataTable();
                 dtDT = BaseDataSystemMES.Get_BackWorkData(EngineID_);
-                string SwitchStationNumber = dtDT.Rows[0]["工位号"].ToString();
-                MesWebFun_base.MesWebFun_base mesfun = new MesWebFun_base.MesWebFun_base();
-                //获取物料
-                string strMaterialList_Resources = mesfun.ProcessRequest("MaterialList", SwitchStationNumber);
-                string sendmessgae = "MES|MaterialList_Resources|" + OpName + "|" + strMaterialList_Resources;
-                SendMessage.AsyncSendMessage(sendmessgae);
-                //获取工艺
-                string strPicShow_Resources = mesfun.ProcessRequest("PictureShow", SwitchStationNumber);
-                sendmessgae = "MES|PicShow_Resources|" + OpName + "|" + strPicShow_Resources;
-                SendMessage.AsyncSendMessage(sendmessgae);
+                if (dtDT.Rows.Count > 0)
+                {
+                    string SwitchStationNumber = dtDT.Rows[0]["工位号"].ToString();
+                    MesWebFun_base.MesWebFun_base mesfun = new MesWebFun_base.MesWebFun_base();
+                    //获取物料
+                    string strMaterialList_Resources = mesfun.ProcessRequest("MaterialList", SwitchStationNumber);
+                    string sendmessgae = "MES|MaterialList_Resources|" + OpName + "|" + strMaterialList_Resources;
+                    SendMessage.AsyncSendMessage(sendmessgae);
+                    //获取工艺
+                    string strPicShow_Resources = mesfun.ProcessRequest("PictureShow", SwitchStationNumber);
+                    sendmessgae = "MES|PicShow_Resources|" + OpName + "|" + strPicShow_Resources;
+                    SendMessage.AsyncSendMessage(sendmessgae);
+                }
                 MIS_BASE.Write_ResetDevice(OpName, true);
                 Thread.Sleep(1000);
                 MIS_BASE.Write_ResetDevice(OpName, false);
