@@ -123,7 +123,7 @@ namespace MisDataSaveDate
                 TagFormat tagF = item.Value;
                 if (tagF.TagID[0].ToString() == "9")
                 {
-                    if (tagF.TagValue == null) return;
+                    if (tagF.TagValue == null) continue;
                     string vv = tagF.TagValue.ToString();
                     switch (vv.ToLower())
                     {
