@@ -763,7 +763,7 @@ namespace MisDataSaveDateMesRead
                 GetQualityDataTable(QualityDatasHash, opName, MIS_BASE.BasicDataTagValue, MIS_BASE.BasicDataTagValueUpDown, out DataTable dataTable);
 
                 //插入索引表,返回索引ID
-                BaseData_tagTable_QualityData_B5A_IndexInsert(EngineID, tagID, EngineType, EngineTypeID, opName, returnValue, EngineTypeCodeID, out Id_TagCF);
+                BaseData_tagTable_QualityData_B5A_IndexInsert(EngineID, tagID, EngineType, EngineTypeID, opName, returnValue, PartPalletCode, out Id_TagCF);
                 //插入数据表
                 BaseData_tagTable_QualityData_B5A_Insert(Id_TagCF, EngineTypeID, EngineID, opName, dataTable);
                 //独立存储工位对应发动机材料表
