@@ -232,8 +232,10 @@ namespace Mes.Tests
         {
             Line.Start();
             string engine = "ENG-I-" + DateTime.Now.Ticks;
-            BizMoby("ORD-I", 8, "E-I", engine);
-            bizFacade.BaseDataSystemMES.OpName_MIS_MOBY_Insert("TS01", bizFacade.MobyTagType.EngineTypeID_MES, "8");
+            BizMoby("ORD-X", 7, "E-X", "ENG-X");
+            foreach (var m in new[] { (bizFacade.MobyTagType.OrderForm_MES, "ORD-I"), (bizFacade.MobyTagType.EngineTypeID_MES, "8"),
+                                      (bizFacade.MobyTagType.EngineType_MES, "E-I"), (bizFacade.MobyTagType.EngineID_MES, engine) })
+                bizFacade.BaseDataSystemMES.OpName_MIS_MOBY_Insert("TS01", m.Item1, m.Item2);
             Sql("REPLACE INTO 电子看板_工位名称与产品型号产品图片 (工位号, 产品型号代码, 产品图片) VALUES ('TS01', '8', 'PNG')");
             Sql("DELETE FROM 电子看板_工序内容 WHERE 工位号 = 'TS01'");
             Sql("INSERT INTO 电子看板_工序内容 (工位号, 产品型号代码, 序号, 工序内容) VALUES ('TS01', 8, 1, '装前壳')");

@@ -553,8 +553,9 @@ namespace MesServerFunctions
                 string nextOpName;
 
                 //获取车型基本信息，便捷选择使用
-                bizFacade.MES1.Moby_Select(OpName, out carSerial, out precedence, out status,
-                 out engineSerial, out jobContent, out TheBatch, out startDate, out buildNum, out nextOpName, 1);
+                bizFacade.MES1.Moby_Select_FirstOpName(OpName, out carSerial, out precedence, out status,
+                 out engineSerial, out jobContent, out TheBatch, out startDate, out buildNum);
+                nextOpName = "";
 
                 retuVal = carSerial + "&" + precedence.ToString() + "&" + status + "&" + engineSerial + "&" + jobContent + "&" + TheBatch.ToString() + "&" + startDate + "&" + buildNum + "&" + nextOpName;
 
