@@ -19,7 +19,7 @@ namespace MesServerFunctions
         //所有PLC传来的信息
         public void FunWork(string recData)
         {
-            lockFunWork = new object();
+            Interlocked.CompareExchange(ref lockFunWork, new object(), null);
             lock (lockFunWork)
             {
                 List<string> cmd;

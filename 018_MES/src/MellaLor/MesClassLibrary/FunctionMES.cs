@@ -30,7 +30,7 @@ namespace MesServerFunctions
         /// <param name="recData">MIS_BARCODE|IN|MA020|完整条码/PLC|TAGTYPEID|1（OP|机型类型|机型号|机型品序|零件路径|备份|备份|线首的型号/PLC机型代码/UP etc）</param>
         public void FunWork(string recData)
         {
-            lockFunWork = new object();//初始化
+            Interlocked.CompareExchange(ref lockFunWork, new object(), null);//初始化
             lock (lockFunWork)
             {
                 List<string> listrecdata = MessageText.GetCmdStringList(recData);

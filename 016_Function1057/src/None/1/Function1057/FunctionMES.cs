@@ -22,7 +22,7 @@ namespace MesServerFunctions
         private object lockFunWork;        
         public void FunWork(string recData)
         {
-            lockFunWork = new object();
+            Interlocked.CompareExchange(ref lockFunWork, new object(), null);
             lock (lockFunWork)
             {
                 List<string> strList = MessageText.GetCmdStringList(recData);

@@ -29,7 +29,7 @@ namespace MesServerFunctions
         /// <param name="recData">工位发来的数据格式为：信息主体|内容主题|OpName|TagValue</param>
         public void FunWork(string recData)
         {
-            lockFunWork = new object();
+            Interlocked.CompareExchange(ref lockFunWork, new object(), null);
             lock (lockFunWork)
             {
                 #region 1 解析返回数据
