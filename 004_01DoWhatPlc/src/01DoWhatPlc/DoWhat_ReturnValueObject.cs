@@ -130,21 +130,26 @@ namespace DoWhatPlc
                     return Convert.ToDouble(tagValue);
 
                 case "float":
+                case "single":
                     return Convert.ToSingle(tagValue);
 
                 case "int":
+                case "int32":
                     return Convert.ToInt32(tagValue);
 
                 case "int16":
                     return Convert.ToInt32(tagValue);
 
                 case "uint":
+                case "uint32":
                     return Convert.ToUInt32(tagValue);
 
                 case "long":
+                case "int64":
                     return Convert.ToInt64(tagValue);
 
                 case "ulong":
+                case "uint64":
                     return Convert.ToUInt64(tagValue);
 
                 case "object":
@@ -154,6 +159,7 @@ namespace DoWhatPlc
                     return Convert.ToInt16(tagValue);
 
                 case "ushort":
+                case "uint16":
                     return Convert.ToUInt16(tagValue);
 
                 case "string":
