@@ -191,8 +191,8 @@ namespace bizFacade
             for (int i = 0; i < mider; i++)
             {
                 sb.Append("<td style=\"height:50%;width:145px;\">");
-                string id = "button_ando_material_" + tableCodeBro.Rows[i]["编号"].ToString();
-                string name = tableCodeBro.Rows[i]["编号描述2"].ToString();
+                string id = "button_ando_material_" + System.Net.WebUtility.HtmlEncode(tableCodeBro.Rows[i]["编号"].ToString());
+                string name = System.Net.WebUtility.HtmlEncode(tableCodeBro.Rows[i]["编号描述2"].ToString());
                 string color = tableCodeBro.Rows[i]["颜色代码"].ToString();
                 if (color == "0")
                 {
@@ -213,8 +213,8 @@ namespace bizFacade
             for (int i = mider; i < dataCount; i++)
             {
                 sb.Append("<td style=\"height:50%;width:145px;\">");
-                string id = "button_ando_material_" + tableCodeBro.Rows[i]["编号"].ToString();
-                string name = tableCodeBro.Rows[i]["编号描述2"].ToString();
+                string id = "button_ando_material_" + System.Net.WebUtility.HtmlEncode(tableCodeBro.Rows[i]["编号"].ToString());
+                string name = System.Net.WebUtility.HtmlEncode(tableCodeBro.Rows[i]["编号描述2"].ToString());
                 string color = tableCodeBro.Rows[i]["颜色代码"].ToString();
                 if (color == "0")
                 {
