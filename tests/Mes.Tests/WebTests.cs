@@ -51,6 +51,9 @@ namespace Mes.Tests
             Assert.Contains("id=\"Btn_OP10\" type=\"button\" style=\"width:98%;height:98%;font-family:微软雅黑;font-size:15px;border-color: #99CCFF;background-color: green\"", html);
             Assert.Contains("background-color: gray\" value=\"OP20\"", html);
             Assert.Contains("background-color: green\" value=\"OP30\"", html);
+
+            DataAccess.ExecuteSQL("REPLACE INTO 返修上线_返修工位_返修上线点及返修路径_基础配置 (工位号, 待返修工位, 返修路径数目) VALUES ('RP01','OP10^OP20^OP30^OP40',1)");
+            Assert.Contains("background-color: green\" value=\"OP40\"", Get("fun=11&type=RepairStatusInit&value=RP01&text_selectByID=" + engine));
         }
 
         [Fact]

@@ -222,7 +222,7 @@ namespace MesWebFun
 
                 string[] btnStates = strStatus.Split('^');
                 string btnState;
-                if (btnStates[i] == "1")
+                if (i >= btnStates.Length || btnStates[i] == "1")
                 {
                     btnState = "background-color: green";
                 }

@@ -216,7 +216,7 @@ namespace MesWebFun
                 string func = "RepairBtnClick(Btn_" + value + ")";
                 string[] strbtnSeletetype1 = strbtnSelete.Split('^');
                 string strbackgroudColor;
-                if (strbtnSeletetype1[i] == "1")
+                if (i >= strbtnSeletetype1.Length || strbtnSeletetype1[i] == "1")
                 {
                     strbackgroudColor = "background-color: green";
                 }

@@ -205,7 +205,7 @@ namespace MesWebFun
 
                 string[] FlagForStatus = Status.Split('^');
                 string BgColor;
-                if (FlagForStatus[i] == "1")
+                if (i >= FlagForStatus.Length || FlagForStatus[i] == "1")
                 {
                     BgColor = "background-color: green";
                 }
@@ -659,7 +659,7 @@ namespace MesWebFun
 
                 string[] FlagForStatus = Status.Split('^');
                 string BgColor;
-                if (FlagForStatus[i] == "1")
+                if (i >= FlagForStatus.Length || FlagForStatus[i] == "1")
                 {
                     BgColor = "background-color: green";
                 }

@@ -174,7 +174,7 @@ namespace MesWebFun
                 string strOnClick = "RepairBtnClick(Btn_"+ strValue + ")";
                 string[] resultBtnStrSplit = resultBtnStr.Split('^');
                 string btnColor;
-                if (resultBtnStrSplit[i] == "1")
+                if (i >= resultBtnStrSplit.Length || resultBtnStrSplit[i] == "1")
                 {
                     btnColor = "background-color: green";
                 }

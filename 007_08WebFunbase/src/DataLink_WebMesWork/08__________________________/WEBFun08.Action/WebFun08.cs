@@ -209,7 +209,7 @@ namespace MesWebFun
 
                 string[] BtnStatusArray = BtnStatus.Split('^');
                 string buttonstatus;
-                if (BtnStatusArray[i] == "1")
+                if (i >= BtnStatusArray.Length || BtnStatusArray[i] == "1")
                 {
                     buttonstatus = "background-color: green";
                 }

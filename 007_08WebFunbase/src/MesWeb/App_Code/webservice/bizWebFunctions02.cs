@@ -183,7 +183,7 @@ namespace MesWebFun
                 string onclick = "RepairBtnClick(Btn_" + btnValue + ")";
                 string[] repairArr = RepairStatus.Split('^');
                 string bgColor;
-                if (repairArr[i] == "1")
+                if (i >= repairArr.Length || repairArr[i] == "1")
                 {
                     bgColor = "background-color: green";
                 }

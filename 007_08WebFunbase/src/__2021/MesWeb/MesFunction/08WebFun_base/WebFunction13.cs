@@ -219,7 +219,7 @@ namespace MesWebFun
 				string[] arrtmp2 = BtnDataSelect.Split('^');
 
 				string bg_tmp;
-				if (arrtmp2[i] == "1")
+				if (i >= arrtmp2.Length || arrtmp2[i] == "1")
 				{
 					bg_tmp = "background-color: " + "green";
 				}
