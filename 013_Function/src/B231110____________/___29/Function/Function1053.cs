@@ -91,17 +91,17 @@ namespace MesServerFunctions
 
         private void IsNeedRepaire_OK(string OpName)
         {
-            string EngineType = "";
-            int EnginetypeID = 0;
             string OrderForm = "";
-            string LineStaion = "";
-            string PartNumber = "";
-            int PartPallet_Code = 0;
+            int EngineTypeID = 0;
+            string EngineType = "";
             string EngineID = "";
-            BaseDataSystemMES.OpName_MIS_Moby_Select(OpName, out EngineType,
-                out EnginetypeID, out OrderForm, out LineStaion,
-                out PartNumber, out PartPallet_Code, out EngineID);
-            EngineTypeGetOver_PLC_Work(OpName, EnginetypeID, OrderForm, LineStaion, Convert.ToInt32(PartNumber), EngineType);
+            string PartPallet_Code = "";
+            int IsRepair = 0;
+            string RepairCode = "";
+            BaseDataSystemMES.OpName_MIS_Moby_Select(OpName, out OrderForm,
+                out EngineTypeID, out EngineType, out EngineID,
+                out PartPallet_Code, out IsRepair, out RepairCode);
+            EngineTypeGetOver_PLC_Work(OpName, EngineTypeID, EngineType, EngineID, Convert.ToInt32(PartPallet_Code), OrderForm);
         }
 
 

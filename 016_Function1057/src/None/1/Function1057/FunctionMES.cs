@@ -286,15 +286,15 @@ namespace MesServerFunctions
         #region EngineTypeCheckNeeded
         private void IsNeedRepaire_OK(string OpName)
         {
-            string PartPallet_Guid = "";
+            string OrderForm = "";
             int EngineTypeID;
             string EngineType = "";
             string EngineID = "";
-            string OrderForm = "";
-            int partPallet_Code;
-            string engineTypeCheckNeeded = "";
-            bizFacade.BaseDataSystemMES.OpName_MIS_Moby_Select(OpName, out PartPallet_Guid, out EngineTypeID, out EngineType, out EngineID, out OrderForm, out partPallet_Code, out engineTypeCheckNeeded);
-            EngineTypeGetOver_PLC_Work(OpName, EngineTypeID, EngineType, EngineID, Convert.ToInt32(OrderForm), PartPallet_Guid);
+            string PartPallet_Code = "";
+            int isRepair;
+            string repairCode = "";
+            bizFacade.BaseDataSystemMES.OpName_MIS_Moby_Select(OpName, out OrderForm, out EngineTypeID, out EngineType, out EngineID, out PartPallet_Code, out isRepair, out repairCode);
+            EngineTypeGetOver_PLC_Work(OpName, EngineTypeID, EngineType, EngineID, Convert.ToInt32(PartPallet_Code), OrderForm);
         }
         #endregion
         #region HandleResult
