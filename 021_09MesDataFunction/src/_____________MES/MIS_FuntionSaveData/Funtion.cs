@@ -219,7 +219,6 @@ namespace MisDataSaveDateMesRead
             int returnValue = 0;
             int EngineTypeID = 0;
             string EngineID = "";
-            string EngineTypeCodeID = "";
             string EngineType = "";
             string PartPalletCode = "";
             try
@@ -738,7 +737,6 @@ namespace MisDataSaveDateMesRead
             int returnValue = 0;
             int EngineTypeID = 0;
             string EngineID = "";
-            string EngineTypeCodeID = "";
             string EngineType = "";
             string PartPalletCode = "";
             try
