@@ -1034,7 +1034,7 @@ namespace MesServerFunctions
                 CustomeEvetnArgs args = (CustomeEvetnArgs)e;
                 string OpName = Convert.ToString(args.OpName);
                 string Message = Convert.ToString(args.TagValue);
-                string OpName_EngineGetOver_PLC = OpName;
+                string OpName_EngineGetOver_PLC = "";
                 string SN = "";
 
                 string[] strSplit = Message.Split('|');
