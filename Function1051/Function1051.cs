@@ -1152,8 +1152,9 @@ namespace MesServerFunctions
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MisDataSaveDate.FuntionMesRead.Alarm_SystemError("Fun1051", ex);
             }
         }
 

@@ -1303,7 +1303,7 @@ namespace MesServerFunctions
             }
             catch (Exception ex)
             {
-
+                MisDataSaveDate.FuntionMesRead.Alarm_SystemError("Fun1052", ex);
             }
         }
 

@@ -1236,6 +1236,7 @@ case "2":
             catch (Exception ex)
 
             {
+                MisDataSaveDate.FuntionMesRead.Alarm_SystemError("Fun1053", ex);
             }
         }
         private void SetMoby(string OpName)

@@ -1161,7 +1161,7 @@ namespace MesServerFunctions
             }
             catch (Exception ex)
             {
-
+                MisDataSaveDate.FuntionMesRead.Alarm_SystemError("Fun1054", ex);
             }
 
 

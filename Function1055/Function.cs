@@ -952,6 +952,7 @@ namespace MesServerFunctions
             }
             catch (Exception ex)
             {
+                FuntionMesRead.Alarm_SystemError("Fun1055", ex);
             }
 
         }

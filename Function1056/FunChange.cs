@@ -1072,8 +1072,9 @@ namespace MesServerFunctions
                         }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MisDataSaveDate.FuntionMesRead.Alarm_SystemError("Fun1056", ex);
             }
         }
         private void SetMoby(string OpName)

@@ -1023,8 +1023,9 @@ namespace MesServerFunctions
                         #endregion
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MisDataSaveDate.FuntionMesRead.Alarm_SystemError("Fun1057", ex);
             }
 
         }

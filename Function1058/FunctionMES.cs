@@ -1139,8 +1139,9 @@ namespace MesServerFunctions
                 #endregion
                 #endregion
             }
-            catch
+            catch (Exception ex)
             {
+                MisDataSaveDate.FuntionMesRead.Alarm_SystemError("Fun1058", ex);
             }
         }
         //工站初始化，清除Moby最后一组

@@ -1243,6 +1243,7 @@ namespace MesServerFunctions
             }
             catch (Exception ex)
             {
+                MisDataSaveDate.FuntionMesRead.Alarm_SystemError("Fun1059", ex);
             }
         }
         private void SetMoby(string OpName)

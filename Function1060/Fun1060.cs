@@ -996,8 +996,9 @@ namespace MesServerFunctions
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MisDataSaveDate.FuntionMesRead.Alarm_SystemError("Fun1060", ex);
             }
         }
 

@@ -829,7 +829,7 @@ namespace MesServerFunctions
             }
             catch (Exception ex)
             {
-
+                MisDataSaveDate.FuntionMesRead.Alarm_SystemError("Fun1061", ex);
             }
         }
 

@@ -280,6 +280,10 @@ namespace Mes.Tests
             Assert.Equal(new[] { "9", "5", "1" }, new[] { Line.WaitPlc(88, "9"), Line.WaitPlc(77, "5"), Line.WaitPlc(30, "1") });
             Web("remedyWorkEnd", "1");
             Assert.Equal(new[] { "0", "0", "0" }, new[] { Line.WaitPlc(88, "0"), Line.WaitPlc(77, "0"), Line.WaitPlc(30, "0") });
+            var log = new log4net.Appender.MemoryAppender();
+            log4net.Config.BasicConfigurator.Configure(log);
+            Web("remedyWork", "5");
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => Array.Exists(log.GetEvents(), ev => ev.LoggerName == "系统Fun1060方法异常："), 5000));
 
             Web("UnNormal", "1");
             Assert.Equal(("0", "1"), (Line.WaitPlc(217, "0"), Line.WaitPlc(233, "1")));
