@@ -15,12 +15,12 @@ namespace MesServerWork
         }
         private DataTable ReadMesServerData()
         {
-            DataTable dt = null;
+            DataTable dt = bizFacade.BaseDataSystemMES.BaseData_tagTable_All();
             return dt;
         }
         private void InitMesReadTagKey()
         {
-            DataTable dt = null;
+            DataTable dt = bizFacade.BaseDataSystemMES.BaseData_tagTable_OpcServerMES((int)MesWork.EnumTagTypeCodeID.MesRead);
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 if (MesReadTagKey_Hash.ContainsKey(dt.Rows[i]["工位号"].ToString()))

@@ -22,6 +22,9 @@ namespace Mes.Tests
             Assert.Equal("66", MIS_BASE.hashtable_TagType["FixAllow"]);
             Assert.Equal("60101", MIS_BASE.hashtable_TagTypeID_OpName_ToTagID["TS01_66"]);
             Assert.Equal("TS01", MIS_BASE.hashtableTagID_OpName["60102"]);
+            new InitTagValueListData();
+            Assert.Equal("60110", InitTagValueListData.MesReadTagKey_Hash["TS01"]);
+            Assert.Equal("扭矩(1)", InitTagValueListData.ItemValue_Hash[70102]);
         }
 
         [Fact]
