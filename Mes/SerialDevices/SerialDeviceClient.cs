@@ -405,7 +405,7 @@ namespace SerialDevices
         case "D4": send_str = "BW" + lx.Substring(1, 1); break;
         case "W":
         case "W1":
-        case "W2": send_str = "BEE" + lx.Substring(0, 1) + "0"; add_value = "0" + add_value; break;
+        case "W2": send_str = "BEE" + lx.PadRight(2, '0'); add_value = "0" + add_value; break;
         case "R": send_str = "BEF"; break;
         case "K": send_str = "BEC"; break;
         case "X":
@@ -490,7 +490,7 @@ namespace SerialDevices
         case "D4": send_str = "BC" + lx.Substring(1, 1); break;
         case "W":
         case "W1":
-        case "W2": send_str = "BFE" + lx.Substring(0, 1) + "0"; add_value = "0" + add_value; break;
+        case "W2": send_str = "BFE" + lx.PadRight(2, '0'); add_value = "0" + add_value; break;
         case "R": send_str = "BFF"; break;
         case "K": send_str = "BFD"; break;
         case "X":
